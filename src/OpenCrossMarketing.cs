@@ -5,9 +5,6 @@ using TheNextFlow.UnityPlugins;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using GameAnalyticsSDK;
-using MEC;
-using Layer.Tools;
 using System.Linq;
 using Zalmera.Controller;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zalmera.Garage.Parts;
 
 namespace Zalmera
 {
