@@ -37,5 +37,6 @@ namespace Zalmera
         House,
         Family,
         GiftBox,
+        BackTopMenu,
     }
 }

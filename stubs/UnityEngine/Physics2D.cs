@@ -26,7 +26,8 @@ namespace UnityEngine
 		public float gravityScale = 1f, mass = 1f, angularVelocity, drag;
 		public Vector2 velocity;
 		public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-		public void AddForce(Vector2 force) { velocity += force / mass; }
+		public bool awake = true;
+		public void WakeUp() { awake = true; }
 	}
 
 	public class Collider2D : Behaviour

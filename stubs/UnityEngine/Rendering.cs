@@ -120,6 +120,7 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
+		public void Clear() { }
 	}
 
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -192,7 +193,5 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startedAt < clip.length); } }
 		public void Play() { playing = true; startedAt = Time.time; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
 	}
 }

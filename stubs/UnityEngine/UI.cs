@@ -15,6 +15,16 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
+namespace UnityEngine.Events
+{
+	public class UnityEvent
+	{
+		event System.Action listeners;
+		public void AddListener(System.Action call) { listeners += call; }
+		public void Invoke() { if (listeners != null) listeners(); }
+	}
+}
+
 namespace UnityEngine.UI
 {
 	public class Graphic : MonoBehaviour
@@ -46,9 +56,12 @@ namespace UnityEngine.UI
 		public bool isOn;
 	}
 
-	public class Button : Selectable
+	// A click runs the listeners wired to onClick, as the inspector would wire them.
+	public class Button : Selectable, UnityEngine.EventSystems.IPointerClickHandler
 	{
+		public readonly UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
 		public Image image { get { return GetComponent<Image>(); } }
+		public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
 	}
 
 	public class ScrollRect : MonoBehaviour { }
