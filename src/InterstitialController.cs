@@ -19,6 +19,7 @@ public class InterstitialController : MonoBehaviour
 	private Sprite interstitialImage;
 	private bool downloading;
 	public static string LastImageName = string.Empty;
+	public static string PreviewUrl = "https://assets.example/game-preview/";
 	
 	
 	public bool IsVisible{ get; set; }
@@ -86,7 +87,7 @@ public class InterstitialController : MonoBehaviour
 						}
 						
 						LastImageName = interstitials[index - 1];
-						StartCoroutine(DownloadInterstitial("https://assets.example/game-preview/" + LastImageName));
+						StartCoroutine(DownloadInterstitial(PreviewUrl + LastImageName));
 						
 
 

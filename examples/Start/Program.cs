@@ -73,7 +73,7 @@ public static class Start
 		parental.answer3 = Label(gate, "Answer3");
 		parental.Fade = Child(popups, "Fade", false);
 		Child(popups, "UpdateDialog").AddComponent<UpdateDialog>();
-		var parse = Child(popups, "ParseController").AddComponent<ParseController>();
+		var parse = new GameObject("ParseController").AddComponent<ParseController>();
 		parse.url = new Uri(Path.Combine(AppContext.BaseDirectory, "crossmarketing.json")).AbsoluteUri;
 
 		var menuObject = new GameObject("MainMenu");

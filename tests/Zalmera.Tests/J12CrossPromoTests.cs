@@ -18,6 +18,12 @@ namespace Zalmera.Tests
 		{
 			General.SelectedStore = store;
 			InterstitialController.LastImageName = string.Empty;
+			// The advert images are served from a folder on this machine.
+			string dir = System.IO.Directory.CreateTempSubdirectory().FullName;
+			var png = new byte[33];
+			new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 64, 0, 0, 0, 32 }.CopyTo(png, 0);
+			foreach (var image in new[] { "firestation_1.png", "firestation_2.png" }) System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, image), png);
+			InterstitialController.PreviewUrl = new System.Uri(dir + "/").AbsoluteUri;
 			Start.Declare();
 			Host.LoadLevel(0);
 			var go = Child(GameObject.Find("Popups"), "Interstitial", false);
@@ -72,32 +78,38 @@ namespace Zalmera.Tests
 		}
 
 		[Fact]
-		public void AFailedAdvertFallsBackToTheGateWhoseRightAnswerOpensTheStore()
+		public void TheAdvertShowsAndItsInstallAsksTheGateWhoseRightAnswerOpensTheStore()
 		{
 			var icons = Menu(General.Store.PlayStore);
 			Assert.False(UpdateDialog.instance.gameObject.activeSelf);
 			Tap(icons[1]);
-			Assert.Contains("Error downloading Interstitial image. Opening parental control", Host.Logs);
-			Assert.True(GateOpen && ParentalControl.Instance.Fade.activeSelf);
+			Assert.True(ads.Interstitial.activeSelf && !GateOpen);
+			Assert.Equal(64, ads.Interstitial.GetComponent<Image>().sprite.rect.width);
+			string image = InterstitialController.LastImageName;
+			Assert.StartsWith("firestation_", image);
 
+			ads.InstallClicked();
+			Assert.True(GateOpen && ParentalControl.Instance.current == icons[1]);
 			string asked = ParentalControl.Instance.question.text;
 			Answer(false);
 			Assert.True(ParentalControl.Instance.TryAgain.gameObject.activeSelf);
 			Assert.NotEqual(asked, ParentalControl.Instance.question.text);
 			Assert.Empty(Host.OpenedUrls);
 			Answer(true);
-			Assert.Equal(new[] { "https://app.appsflyer.com/example.firestation?pid=example.police&c=icon" }, Host.OpenedUrls);
+			Assert.Equal(new[] { "https://app.appsflyer.com/example.firestation?pid=example.police&c=icon&af_sub1=" + image }, Host.OpenedUrls);
 			Assert.False(GateOpen || ParentalControl.Instance.Fade.activeSelf);
 
-			// The advert's Install asks the question again for the same game.
-			ads.InstallClicked();
-			Assert.True(GateOpen && ParentalControl.Instance.current == icons[1]);
-			// The advert's Close, as a finished download would have shown it: it shrinks, then hides.
-			ads.Interstitial.SetActive(true);
+			// Close shrinks the advert, then hides it.
 			ads.CloseInterstitial();
 			Host.Run(0.6f);
 			Assert.False(ads.Interstitial.activeSelf);
 			Assert.Equal(new Vector3(0.75f, 0.75f, 1f), ads.Interstitial.transform.localScale);
+
+			// A failed download falls back to the gate.
+			InterstitialController.PreviewUrl += "gone/";
+			Tap(icons[1]);
+			Assert.Contains("Error downloading Interstitial image. Opening parental control", Host.Logs);
+			Assert.True(GateOpen && !ads.Interstitial.activeSelf);
 		}
 
 		[Fact]
