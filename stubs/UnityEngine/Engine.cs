@@ -284,6 +284,8 @@ namespace UnityEngine
 				if (baseTypes.Contains(t)) continue;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					// Like Unity, delegates (event handlers) are not copied: the copy subscribes on its own.
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (f.IsInitOnly && f.FieldType.IsValueType) { f.SetValue(to, f.GetValue(from)); continue; }
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
