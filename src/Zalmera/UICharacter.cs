@@ -18,6 +18,7 @@ namespace Zalmera {
 		{
 			if (characterRef == null) {
 				print ("You need to set the character reference!");
+				enabled = false;
 				return;
 			}
 			if (characterRef.GetComponent<SpriteRenderer> () == null) {

@@ -41,15 +41,15 @@ namespace Zalmera.Room1
 
 		void TargetActionDrag(Collider2D col)
 		{
+			if(col.transform.childCount > 0)
+				return;
+
 			// Only these two seat tags count as being in the car and hide the hats.
 			if(col.gameObject.tag == "DriverSeat" || col.gameObject.tag == "HeliSeat")
 				isInTheCar = true;
 
 			// A null tag stops here, but an empty string still goes on and matches no tag.
 			if(targetTag == null)
-				return;
-
-			if(col.transform.childCount > 0)
 				return;
 			
 			foreach(string tag in targetTag.SplitStringComma())
