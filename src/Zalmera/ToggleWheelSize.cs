@@ -10,7 +10,7 @@ namespace Zalmera {
         AttachToTarget attachToTarget;
 
 		// Use this for initialization
-		void Start () {
+		void Awake () {
 			pickController = GetComponent<PickController>();
             attachToTarget = GetComponent<AttachToTarget>();
 			pickController.TriggerMouseDown += MouseDown;
