@@ -284,6 +284,7 @@ namespace UnityEngine
 				if (baseTypes.Contains(t)) continue;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue; // like Unity: delegates are never serialized, so never copied
 					if (f.IsInitOnly && f.FieldType.IsValueType) { f.SetValue(to, f.GetValue(from)); continue; }
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}

@@ -26,7 +26,7 @@ public class GameInit : MonoBehaviour {
 		// Local offset relative to thiefPlaceHolder, so it must follow SetParent.
 		burglar1.localPosition = new Vector3 (0.03f, 2.927404f, 0);
 		burglar1.GetComponent<SpriteRenderer> ().sortingLayerName = "S_ACTIVE";
-		burglar1.GetComponent<SpriteRenderer> ().sortingLayerID = 0;
+		burglar1.GetComponent<SpriteRenderer> ().sortingOrder = 0;
 		prisonCellController.Init ();
 		cellLight.Init ();
 		burglar2.SetParent (shotPlaceHolder);

@@ -17,7 +17,6 @@ namespace Zalmera.Controller
 		void Start () 
 		{
 			animController = GetComponent<AnimController>();
-			animController.TriggerMouseUp += OnMouseUp;
 		}
 
 		public void OnMouseUp ()
