@@ -57,14 +57,14 @@ namespace Zalmera.Controller
 				{
 					fishTable.Insert(0, pickController);
 				}
-				else if (fishTable[fishTable.Count - 1].transform.position.x < pickController.transform.position.x)
+				else if (fishTable[fishTable.Count - 1].transform.position.x <= pickController.transform.position.x)
 				{
 					fishTable.Add(pickController);
 				}
 				else
 				{
 					// Inserts before the first fish further right; a fish equal in x to the last
-					// one falls through every test and is never added.
+					// one was already added after it above.
 					for(int i = 0; i < fishTable.Count; i++)
 					{
 						PickController fish = fishTable[i];
