@@ -139,10 +139,17 @@ namespace UnityEngine
 	{
 		public readonly List<string> layers = new List<string>();
 		public readonly List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
+		internal readonly Dictionary<string, int> stateLayers = new Dictionary<string, int>();
 		public RuntimeAnimatorController(params string[] layerNames) { layers.AddRange(layerNames.Length == 0 ? new[] { "Base Layer" } : layerNames); }
 		public RuntimeAnimatorController Param(string paramName, AnimatorControllerParameterType type)
 		{
 			parameters.Add(new AnimatorControllerParameter { name = paramName, type = type });
+			return this;
+		}
+		// The states a layer holds beside Default, so that Play with no layer finds the first layer holding the state.
+		public RuntimeAnimatorController States(string layerName, params string[] stateNames)
+		{
+			foreach (var s in stateNames) stateLayers.TryAdd(s, layers.IndexOf(layerName));
 			return this;
 		}
 	}
@@ -164,7 +171,7 @@ namespace UnityEngine
 		public AnimatorControllerParameter[] parameters { get { return runtimeAnimatorController.parameters.ToArray(); } }
 		public int layerCount { get { return States.Length; } }
 		public int GetLayerIndex(string layerName) { return runtimeAnimatorController.layers.IndexOf(layerName); }
-		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { States[layer < 0 ? 0 : layer] = stateName; }
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { States[layer >= 0 ? layer : runtimeAnimatorController.stateLayers.GetValueOrDefault(stateName)] = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = States[layer] }; }
 
 		T Get<T>(string name) { return values.TryGetValue(name, out var v) && v is T t ? t : default(T); }
