@@ -16,9 +16,7 @@ namespace Zalmera.Tests
 		Animator heli;
 		SpriteRenderer sock;
 
-		static Sprite Img() { return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100); }
 		static AudioSource Source(string clip) { return SoundManager.Instance.GetComponents<AudioSource>().FirstOrDefault(s => s.isPlaying && s.clip.name == clip); }
-		static bool Playing(string clip) { return Source(clip) != null; }
 		static string Volumes() { return string.Concat(new[] { Top, Rear, Wind }.Select(c => Source(c).volume)); }
 		static void To(Scene scene) { EventManager.Instance.TriggerChangeScene(scene); }
 		static bool In(Animator anim, int layer, string state) { return anim.GetCurrentAnimatorStateInfo(layer).IsName(state); }
@@ -50,7 +48,7 @@ namespace Zalmera.Tests
 			sock = cc.windsock.gameObject.AddComponent<SpriteRenderer>();
 			sock.sortingLayerName = "S_ACTIVE";
 			cc.heliBodyFront = Make<SpriteRenderer>("BodyFront");
-			cc.heliBG = new[] { Img(), Img(), Img() };
+			cc.heliBG = new[] { NewSprite(), NewSprite(), NewSprite() };
 			cc.heliSeat = Make<BoxCollider2D>("HeliSeat");
 			Make<BoxCollider2D>("SeatBack").transform.SetParent(cc.heliSeat.transform);
 			foreach (var c in cc.heliSeat.GetComponentsInChildren<BoxCollider2D>()) c.enabled = false;
@@ -130,8 +128,7 @@ namespace Zalmera.Tests
 			ladder.AddComponent<LadderHelipadSounds>();
 			foreach (var sound in new[] { "Ladder Comes Down", "Ladder Goes Up" })
 			{
-				Host.PointerWorld(ladder.transform.position, true);
-				Host.Frame();
+				Press(ladder.transform.position);
 				Host.PointerWorld(ladder.transform.position, false);
 				Host.Frame();
 				Assert.True(Playing(sound));
@@ -178,7 +175,7 @@ namespace Zalmera.Tests
 			var rail = Box("Railing", "Default", 8, 17, 1, 2).GetComponent<Collider2D>();
 			var go = Box("Pilot", "L_PICK", 6, 18, 1, 2);
 			go.SetActive(false);
-			go.AddComponent<SpriteRenderer>().sprite = Img();
+			go.AddComponent<SpriteRenderer>().sprite = NewSprite();
 			var pick = go.AddComponent<PickController>();
 			pick.isHuman = true;
 			pick.targetTag = "HeliSeat,BehindPanel";
@@ -188,8 +185,7 @@ namespace Zalmera.Tests
 
 			foreach (var (x, hit, landsAt) in new[] { (2.5f, rail, 2.5f), (2.5f, ground, 4), (6, ground, 6), (1.5f, ground, 0) })
 			{
-				Host.PointerWorld(go.transform.position, true);
-				Host.Frame();
+				Press(go.transform.position);
 				Host.PointerWorld(new Vector3(x, 20, 0), true);
 				Host.Run(0.1f);
 				Host.PointerWorld(new Vector3(x, 20, 0), false);

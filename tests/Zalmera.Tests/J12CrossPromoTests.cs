@@ -20,9 +20,7 @@ namespace Zalmera.Tests
 			InterstitialController.LastImageName = string.Empty;
 			// The advert images are served from a folder on this machine.
 			string dir = System.IO.Directory.CreateTempSubdirectory().FullName;
-			var png = new byte[33];
-			new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 64, 0, 0, 0, 32 }.CopyTo(png, 0);
-			foreach (var image in new[] { "firestation_1.png", "firestation_2.png" }) System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, image), png);
+			foreach (var image in new[] { "firestation_1.png", "firestation_2.png" }) System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, image), Png(64, 32));
 			InterstitialController.PreviewUrl = new System.Uri(dir + "/").AbsoluteUri;
 			Start.Declare();
 			Host.LoadLevel(0);

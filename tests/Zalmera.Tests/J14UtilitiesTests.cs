@@ -41,10 +41,8 @@ namespace Zalmera.Tests
 		[Fact]
 		public void TextureLoadsFromALocalAddressAndIsNullWhenMissing()
 		{
-			var png = new byte[33];
-			new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 64, 0, 0, 0, 32 }.CopyTo(png, 0);
 			string path = Path.Combine(Path.GetTempPath(), "zalmera-test.png");
-			File.WriteAllBytes(path, png);
+			File.WriteAllBytes(path, Png(64, 32));
 			Texture2D loaded = null, missing = new Texture2D(1, 1);
 			WWWTextureLoader.Create().OnLoad += t => loaded = t;
 			UnityEngine.Object.FindObjectOfType<WWWTextureLoader>().LoadTexture(new Uri(path).AbsoluteUri);

@@ -8,11 +8,6 @@ namespace Zalmera.Tests
 {
 	public class J1StartTests : WorldTest
 	{
-		static bool Playing(string clip)
-		{
-			return SoundManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip);
-		}
-
 		[Fact]
 		public void PlayEntersTheGameOnlyOnceLoadedAndWithNoPopupOpen()
 		{

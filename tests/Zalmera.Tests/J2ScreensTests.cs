@@ -44,7 +44,7 @@ namespace Zalmera.Tests
 		{
 			var go = Box("Human", "L_PICK", x, y);
 			go.SetActive(false);
-			go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100);
+			go.AddComponent<SpriteRenderer>().sprite = NewSprite();
 			go.AddComponent<PickController>().isHuman = true;
 			var pose = go.AddComponent<HumanAlternative>();
 			pose.hatPlaceHolder = new GameObject("Hats").transform;
@@ -55,8 +55,6 @@ namespace Zalmera.Tests
 		}
 
 		static void Pointer(float x, float y, bool pressed) { Host.PointerWorld(new Vector3(x, y, 0), pressed); Host.Frame(); }
-
-		static int Playing(string clip) { return SoundManager.Instance.GetComponents<AudioSource>().Count(s => s.isPlaying && s.clip.name == clip); }
 
 		static ParseController Parse()
 		{
@@ -80,7 +78,7 @@ namespace Zalmera.Tests
 			Assert.Equal(Scene.Ingame, DataManager.Instance.PrevScene);
 			Assert.Equal(new Vector3(50, 0, -10), cam.position);
 			Assert.True(UIController.Instance.IngameOverlay.activeSelf);
-			Assert.Equal(1, Playing("Button Press"));
+			Assert.Equal(1, Plays("Button Press"));
 
 			Pointer(53, -3, true);
 			Pointer(53, -3, false);
@@ -200,7 +198,7 @@ namespace Zalmera.Tests
 			var parse = Parse();
 			Host.LoadLevel(0);
 			Host.Run(0.1f);
-			Assert.Equal(0, Playing("Remake House v4"));
+			Assert.Equal(0, Plays("Remake House v4"));
 			Assert.True(parse.BannerDownloaded);
 
 			var reset = UnityEngine.Object.FindObjectOfType<UIResetScene>();
@@ -209,7 +207,7 @@ namespace Zalmera.Tests
 			Host.Frame();
 			Assert.False(reset);
 			Host.Run(0.1f);
-			Assert.Equal(1, Playing("Remake House v4"));
+			Assert.Equal(1, Plays("Remake House v4"));
 			Assert.True(parse.BannerDownloaded);
 		}
 	}

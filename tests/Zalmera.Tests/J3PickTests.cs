@@ -14,7 +14,7 @@ namespace Zalmera.Tests
 		static SpriteRenderer Sprite(GameObject go)
 		{
 			var sr = go.AddComponent<SpriteRenderer>();
-			sr.sprite = UnityEngine.Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100);
+			sr.sprite = NewSprite();
 			return sr;
 		}
 
@@ -36,9 +36,7 @@ namespace Zalmera.Tests
 			return pick;
 		}
 
-		static void Press(Vector2 at) { Host.PointerWorld(at, true); Host.Frame(); }
 		static void Move(Vector2 to) { Host.PointerWorld(to, true); Host.Run(0.2f); }
-		static void Release() { Host.Pointer(Input.mousePosition, false); Host.Frame(); }
 		// The prop is let go one unit above the pointer (its finger offset).
 		static void Drop(Component prop, Vector2 at) { Press(prop.transform.position); Move(at); Release(); }
 

@@ -22,8 +22,6 @@ namespace Zalmera.Tests
 			return go;
 		}
 
-		static Sprite NewSprite() { return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100); }
-
 		// A human as its prefab holds it: a pick, a seated sprite, a hat, and an arm that moves when seated.
 		static HumanAlternative Human(string name, Vector3 at, bool active = true)
 		{
@@ -78,7 +76,7 @@ namespace Zalmera.Tests
 		// Holds the pointer down at each point in turn, a frame each, and lets go at the last.
 		static void Drag(params Vector3[] path)
 		{
-			foreach (var p in path) { Host.PointerWorld(p, true); Host.Frame(); }
+			foreach (var p in path) Press(p);
 			Host.PointerWorld(path[path.Length - 1], false);
 			Host.Frame();
 		}
@@ -128,7 +126,7 @@ namespace Zalmera.Tests
 			Host.Frame();
 			var arm = cop.bodyPart[0].part;
 
-			foreach (var p in new[] { Room, Car }) { Host.PointerWorld(p, true); Host.Frame(); }
+			foreach (var p in new[] { Room, Car }) Press(p);
 			Assert.True(Seated(cop));
 			Assert.Equal(new Vector3(0.4f, -0.3f, 0.5f), arm.localPosition);
 			Drag(Room);

@@ -71,7 +71,6 @@ namespace Zalmera.Tests
 
 		int Slots() { return bar.hearts.Count(s => s.activeSelf); }
 		bool Jumping() { return gift.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("jump"); }
-		static bool Playing(string clip) { return SoundManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip); }
 		static bool Taken(Heart heart) { return !heart.GetComponent<BoxCollider2D>().enabled; }
 
 		[Fact]

@@ -11,8 +11,6 @@ namespace Zalmera.Tests
 {
 	public class J6FishtankTests : WorldTest
 	{
-		static Sprite Art() { return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100); }
-
 		static GameObject Box(string name, float x, float y, float w, float h)
 		{
 			var go = new GameObject(name);
@@ -49,9 +47,9 @@ namespace Zalmera.Tests
 			var table = Box("Table", 100, -3.5f, 16, 2);
 			table.layer = LayerMask.NameToLayer("L_INTERACT");
 			table.tag = "FishTable";
-			ui.fishes = Enumerable.Range(0, 42).Select(i => Art()).ToArray();
-			ui.pressed = Art();
-			ui.notPressed = Art();
+			ui.fishes = Enumerable.Range(0, 42).Select(i => NewSprite()).ToArray();
+			ui.pressed = NewSprite();
+			ui.notPressed = NewSprite();
 			ui.buttons = new GameObject("Picker");
 			ui.btn1 = Card(ui, 1);
 			ui.btn2 = Card(ui, 2);
@@ -59,7 +57,7 @@ namespace Zalmera.Tests
 			var fish = new GameObject("Fish");
 			fish.SetActive(false);
 			fish.layer = LayerMask.NameToLayer("L_PICK");
-			fish.AddComponent<SpriteRenderer>().sprite = Art();
+			fish.AddComponent<SpriteRenderer>().sprite = NewSprite();
 			fish.AddComponent<Animator>();
 			fish.AddComponent<PickController>().targetTag = "FishTable";
 			fish.AddComponent<FishBehaviour>();
@@ -95,8 +93,6 @@ namespace Zalmera.Tests
 		static int Id(Transform fish) { return fish.GetComponent<FishBehaviour>().animationID; }
 
 		static Transform Fish(int id) { return Fishes().Single(f => Id(f) == id); }
-
-		static bool Playing(string clip) { return SoundManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip); }
 
 		[Fact]
 		public void AGiftBecomesASwimmingFishThatTheTableKeeps()

@@ -14,7 +14,6 @@ namespace Zalmera.Tests
 		BoxCollider2D dropArea;
 
 		static Sprite Spr(float w) { return Sprite.Create(new Texture2D((int)w, 150), new Rect(0, 0, w, 150), new Vector2(0.5f, 0.5f), 100); }
-		static int Playing(string clip) { return SoundManager.Instance.GetComponents<AudioSource>().Count(s => s.isPlaying && s.clip.name == clip); }
 
 		static GameObject Obj(string name, float x, float y, string layer = null, bool active = true)
 		{
@@ -119,7 +118,7 @@ namespace Zalmera.Tests
 			Assert.Equal(cell.openDoor, cell.GetComponent<SpriteRenderer>().sprite);
 			Click(6, 3);
 			Assert.False(light.lights[0].enabled);
-			Assert.Equal((1, 1), (Playing("Cell Door Open"), Playing("Light Switch 2 - Off")));
+			Assert.Equal((1, 1), (Plays("Cell Door Open"), Plays("Light Switch 2 - Off")));
 		}
 
 		[Fact]
@@ -199,7 +198,7 @@ namespace Zalmera.Tests
 			{
 				Click(6, 2);
 				Assert.Equal(i == 3, safe.isOpen || pile.gameObject.activeSelf);
-				Assert.Equal(1, Playing(i < 3 ? safe.safeSounds[i] : "Safe Open"));
+				Assert.Equal(1, Plays(i < 3 ? safe.safeSounds[i] : "Safe Open"));
 			}
 			for (int i = 0; i < 5; i++)
 			{
@@ -229,11 +228,11 @@ namespace Zalmera.Tests
 			Click(0, 3);
 			Click(0, 3);
 			Assert.Equal(0.5f, shade.color.a, 3);
-			Assert.Equal(1, Playing("Light Switch 2 - Off"));
+			Assert.Equal(1, Plays("Light Switch 2 - Off"));
 			Click(2, 3);
-			Assert.Equal((0f, 1, true), (shade.color.a, Playing("Blinds Down"), room.roomBlinds.heart.activeSelf));
+			Assert.Equal((0f, 1, true), (shade.color.a, Plays("Blinds Down"), room.roomBlinds.heart.activeSelf));
 			Click(4, 3);
-			Assert.Equal(1, Playing("Lamp On"));
+			Assert.Equal(1, Plays("Lamp On"));
 		}
 	}
 }

@@ -10,9 +10,7 @@ namespace Zalmera.Tests
 	{
 		static readonly Vector3 mouth = new Vector3(5, -2, 0), away = new Vector3(0, -3, 0);
 
-		static Sprite Img() { return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100); }
-		static Sprite[] Imgs(int n) { return Enumerable.Range(0, n).Select(i => Img()).ToArray(); }
-		static bool Playing(string clip) { return SoundManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip); }
+		static Sprite[] Imgs(int n) { return Enumerable.Range(0, n).Select(i => NewSprite()).ToArray(); }
 
 		// An object at (x, y); a tagged one is a target area on L_INTERACT.
 		static GameObject Obj(string name, float x, float y, Transform parent = null, string tag = null)
@@ -29,7 +27,7 @@ namespace Zalmera.Tests
 		{
 			var go = Obj(name, at.x, at.y, parent);
 			go.layer = LayerMask.NameToLayer("L_PICK");
-			go.AddComponent<SpriteRenderer>().sprite = Img();
+			go.AddComponent<SpriteRenderer>().sprite = NewSprite();
 			var pick = go.AddComponent<PickController>();
 			pick.targetTag = targets;
 			pick.pickupOffset = 0;
@@ -44,9 +42,7 @@ namespace Zalmera.Tests
 			Obj("Mouth", mouth.x, mouth.y, Obj("Detective", mouth.x, mouth.y - 1).transform, "Mouth");
 		}
 
-		static void Press(Vector3 at) { Host.PointerWorld(at, true); Host.Frame(); }
 		static void Hold(Vector3 at, float seconds) { Host.PointerWorld(at, true); Host.Run(seconds); }
-		static void Release() { Host.Pointer(Input.mousePosition, false); Host.Frame(); }
 		static void Drag(Vector3 from, Vector3 to, float seconds = 0.1f) { Press(from); Hold(to, seconds); Release(); }
 		static void Click(Vector3 at) { Press(at); Release(); }
 
@@ -171,7 +167,7 @@ namespace Zalmera.Tests
 			tap.cupPlaceHolder = Obj("CupPlace", -6, -1.5f, tap.transform, "CupHolder").transform;
 			tap.waterDrop = Obj("Drop", -6, -0.8f);
 			tap.waterDrop.SetActive(false);
-			tap.fullCup = Img();
+			tap.fullCup = NewSprite();
 			var cup = Prop<WaterCup>("Cup", new Vector3(-6, -3, 0), "CupHolder,Mouth", machine.transform);
 			cup.waterMachine = machine.transform;
 			cup.gameObject.AddComponent<AttachToTarget>().ignoreSnap = "Mouth";

@@ -15,7 +15,6 @@ namespace Zalmera.Tests
 		DoorController door;
 
 		static AudioSource[] Sounds { get { return SoundManager.Instance.GetComponents<AudioSource>().Where(s => s.isPlaying).ToArray(); } }
-		static bool Playing(string clip) { return Sounds.Any(s => s.clip.name == clip); }
 		static bool In(Component c, string state) { return c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state); }
 		static bool On(Component c) { return c.GetComponent<BoxCollider2D>().enabled; }
 		bool Open { get { return gate.GetComponent<Animator>().GetBool("toggle"); } }
