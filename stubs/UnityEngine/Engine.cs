@@ -18,7 +18,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		public static int frame;
-		public static bool inEndOfFrame;
 
 		// ---- messages ----
 		public static MethodInfo FindMethod(Type type, string name)
@@ -69,7 +68,6 @@ namespace UnityEngine
 		public static void Activate(GameObject go)
 		{
 			if (!go.activeInHierarchy) return;
-			go.awoken = true;
 			foreach (var c in go.components.ToArray()) if (!c.destroyed && go.activeInHierarchy) Wake(c);
 		}
 
@@ -326,9 +324,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
-			inEndOfFrame = true;
 			RunCoroutines(true);
-			inEndOfFrame = false;
 			foreach (var pair in pendingDestroy.Where(p => p.Value <= Time.time + 1e-5f).ToList())
 			{
 				pendingDestroy.Remove(pair);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		string objName;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -39,12 +38,7 @@ namespace UnityEngine
 			go.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, parent, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, position, rotation); }
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -69,7 +63,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keep;
-		internal bool awoken;
 		bool active = true;
 		Transform tr;
 
@@ -92,7 +85,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -105,7 +97,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				foreach (var t in new[] { req.m_Type0, req.m_Type1 })
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 			if (type == typeof(RectTransform)) { Engine.ReplaceTransform(this); return tr; }
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -119,9 +111,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() { var c = GetComponent(typeof(T)); return c == null ? default(T) : (T)(object)c; }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return tr.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return tr.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return tr.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -132,10 +122,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var t in tr.GetComponentsInChildren<Transform>(true)) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -150,8 +136,6 @@ namespace UnityEngine
 		{
 			return Engine.Objects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -162,17 +146,13 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public string tag { get { return owner.tag; } }
 		public bool CompareTag(string t) { return owner.tag == t; }
 
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -213,7 +193,6 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 		public bool IsInvoking(string methodName) { return Engine.Invokes.Any(i => i.owner == this && i.method == methodName); }
@@ -228,22 +207,18 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.Coroutines.Where(c => c.owner == this && c.methodName == methodName).ToList().ForEach(c => c.done = true); }
-		public void StopCoroutine(IEnumerator routine) { Engine.Coroutines.Where(c => c.owner == this && c.stack.Contains(routine)).ToList().ForEach(c => c.done = true); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { Engine.Coroutines.Where(c => c.owner == this).ToList().ForEach(c => c.done = true); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0, m_Type1;
 		public RequireComponent(Type type) { m_Type0 = type; }
 		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-		public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		public static int NameToLayer(string name) { return Array.IndexOf(Host.Layers, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Host.Layers[layer] ?? "" : ""; }
 		public static int GetMask(params string[] names)
 		{
 			int mask = 0;
@@ -22,19 +21,15 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
-		public bool isKinematic, fixedAngle, freezeRotation, simulated = true;
-		public float gravityScale = 1f, mass = 1f, angularVelocity, drag;
+		public bool isKinematic, fixedAngle;
+		public float gravityScale = 1f;
 		public Vector2 velocity;
-		public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-		public bool awake = true;
-		public void WakeUp() { awake = true; }
+		public void WakeUp() { }
 	}
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 		public Vector2 offset;
-		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 		protected virtual Vector2 LocalSize { get { return Vector2.zero; } }
 
 		// The axis-aligned box around the collider's rotated, scaled shape.
@@ -63,12 +58,6 @@ namespace UnityEngine
 		protected override Vector2 LocalSize { get { return size; } }
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		protected override Vector2 LocalSize { get { return new Vector2(radius * 2, radius * 2); } }
-	}
-
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
@@ -81,22 +70,15 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point, normal;
-		public float distance, fraction;
-		public Transform transform { get { return collider ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
+		public Vector2 point;
+		public float distance;
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
-
-	public class ContactPoint2D { public Vector2 point; }
 
 	public class Collision2D
 	{
 		public Collider2D collider, otherCollider;
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public ContactPoint2D[] contacts = new ContactPoint2D[0];
 	}
 
 	public static class Physics2D
@@ -115,10 +97,6 @@ namespace UnityEngine
 		{
 			var key = new KeyValuePair<Collider2D, Collider2D>(a, b);
 			if (ignore) ignored.Add(key); else ignored.Remove(key);
-		}
-		public static bool GetIgnoreCollision(Collider2D a, Collider2D b)
-		{
-			return ignored.Contains(new KeyValuePair<Collider2D, Collider2D>(a, b)) || ignored.Contains(new KeyValuePair<Collider2D, Collider2D>(b, a));
 		}
 
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return OverlapPointAll(point, layerMask).FirstOrDefault(); }
@@ -164,7 +142,7 @@ namespace UnityEngine
 					tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
 					if (tMin > tMax) miss = true;
 				}
-				if (!miss) hits.Add(new RaycastHit2D { collider = c, point = origin + dir * tMin, distance = tMin, fraction = float.IsInfinity(distance) ? 0 : tMin / distance });
+				if (!miss) hits.Add(new RaycastHit2D { collider = c, point = origin + dir * tMin, distance = tMin });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public static Camera main
 		{
 			get { return Engine.Objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
@@ -47,7 +46,7 @@ namespace UnityEngine
 			get { int i = Array.IndexOf(Host.SortingLayers, layerName); return i < 0 ? 0 : i; }
 			set { layerName = value >= 0 && value < Host.SortingLayers.Length ? Host.SortingLayers[value] : "Default"; }
 		}
-		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+		public Material material { get { return mat ?? (mat = new Material()); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public bool isVisible
 		{
@@ -66,7 +65,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 		public override Bounds bounds
 		{
 			get
@@ -80,17 +78,16 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Object
 	{
 		public int width { get; private set; }
 		public int height { get; private set; }
-		public bool applied;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void Apply() { applied = true; }
+		public void Apply() { }
 
 		// Reads the size from a PNG header.
 		public bool LoadImage(byte[] data)
@@ -108,7 +105,6 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
-		public Bounds bounds { get { return new Bounds(new Vector3(rect.width / 2 - pivot.x, rect.height / 2 - pivot.y) / pixelsPerUnit, rect.size / pixelsPerUnit); } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
@@ -117,21 +113,16 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 		public void Clear() { }
 	}
 
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+	public enum AnimatorControllerParameterType { Bool = 4 }
 
 	public class AnimatorControllerParameter
 	{
 		public string name;
 		public AnimatorControllerParameterType type;
-		public bool defaultBool;
-		public int defaultInt;
-		public float defaultFloat;
 	}
 
 	// The controller the host describes: its layer names and parameters. Each layer starts in its state "Default".
@@ -169,7 +160,6 @@ namespace UnityEngine
 
 		string[] States { get { return states ?? (states = runtimeAnimatorController.layers.Select(l => "Default").ToArray()); } }
 		public AnimatorControllerParameter[] parameters { get { return runtimeAnimatorController.parameters.ToArray(); } }
-		public int layerCount { get { return States.Length; } }
 		public int GetLayerIndex(string layerName) { return runtimeAnimatorController.layers.IndexOf(layerName); }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { States[layer >= 0 ? layer : runtimeAnimatorController.stateLayers.GetValueOrDefault(stateName)] = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = States[layer] }; }
@@ -177,12 +167,7 @@ namespace UnityEngine
 		T Get<T>(string name) { return values.TryGetValue(name, out var v) && v is T t ? t : default(T); }
 		public bool GetBool(string name) { return Get<bool>(name); }
 		public void SetBool(string name, bool value) { values[name] = value; }
-		public int GetInteger(string name) { return Get<int>(name); }
 		public void SetInteger(string name, int value) { values[name] = value; }
-		public float GetFloat(string name) { return Get<float>(name); }
-		public void SetFloat(string name, float value) { values[name] = value; }
-		public void SetTrigger(string name) { values[name] = true; }
-		public void ResetTrigger(string name) { values[name] = false; }
 	}
 
 	public class AudioClip : Object
@@ -193,8 +178,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, panStereo;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f, panStereo;
+		public bool loop;
 		bool playing;
 		float startedAt;
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.time - startedAt < clip.length); } }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime, time, unscaledDeltaTime, unscaledTime, timeScale = 1f;
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public static class Debug
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
 	}
 
 	public static class Input
@@ -68,15 +66,11 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -171,7 +165,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		public static Object Load(string path) { return Load<Object>(path); }
 		public static T Load<T>(string path) where T : Object
 		{
 			if (assets.TryGetValue(path, out var a) && a is T t) return t;
@@ -182,37 +175,31 @@ namespace UnityEngine
 	}
 
 	// Downloads for real: http(s) with HttpClient, file:// from disk.
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<byte[]> task;
-		public readonly string url;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath)) : client.GetByteArrayAsync(url);
 			try { task.Wait(TimeSpan.FromSeconds(10)); } catch (AggregateException) { }
 		}
 		public bool isDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : task.IsCompleted ? null : "not done"; } }
 		public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-		public void Dispose() { }
 	}
 
 	public static class JsonUtility
 	{
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
-		public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, options); }
-		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
 	}
 
 	// The device's Java side, answered from the model the host sets: installed packages and started activities.
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal object value;
 		internal AndroidJavaObject(object value) { this.value = value; }
@@ -238,7 +225,6 @@ namespace UnityEngine
 		}
 		public T Get<T>(string field) { return field == "packageName" ? (T)value : default(T); }
 		public T GetStatic<T>(string field) { return field == "currentActivity" ? (T)(object)new AndroidJavaObject("Activity") : default(T); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

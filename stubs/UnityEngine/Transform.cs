@@ -14,23 +14,9 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-		public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
-		public bool IsChildOf(Transform other) { for (var t = this; t != null; t = t.parentTransform) if (t == other) return true; return false; }
-		public Transform Find(string childName)
-		{
-			Transform t = this;
-			foreach (var part in childName.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -69,9 +55,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -79,8 +62,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
-		public void Translate(Vector3 delta) { position += delta; }
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -106,7 +87,7 @@ namespace UnityEngine
 			list.AddRange(t.gameObject.GetComponents<T>());
 			foreach (var c in t.children.ToList()) Collect(c, includeInactive, list);
 		}
-		public new T GetComponentInParent<T>()
+		public T GetComponentInParent<T>()
 		{
 			for (var t = this; t != null; t = t.parentTransform)
 			{
@@ -122,7 +103,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 	}
 

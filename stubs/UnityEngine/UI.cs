@@ -51,10 +51,7 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 	}
 
-	public class Toggle : Selectable
-	{
-		public bool isOn;
-	}
+	public class Toggle : Selectable { }
 
 	// A click runs the listeners wired to onClick, as the inspector would wire them.
 	public class Button : Selectable, UnityEngine.EventSystems.IPointerClickHandler
