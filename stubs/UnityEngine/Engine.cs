@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	internal class PendingInvoke { public MonoBehaviour owner; public string method; public float due, repeat; }
+	internal class PendingInvoke { public MonoBehaviour owner; public string method; public float due; }
 
 	internal static class Engine
 	{
@@ -149,9 +149,9 @@ namespace UnityEngine
 		}
 
 		// ---- invokes ----
-		public static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		public static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			Invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + time, repeat = repeat });
+			Invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -159,7 +159,7 @@ namespace UnityEngine
 			foreach (var inv in Invokes.Where(i => i.due <= Time.time + 1e-5f).OrderBy(i => i.due).ToList())
 			{
 				if (!Invokes.Contains(inv)) continue;
-				if (inv.repeat > 0) inv.due += inv.repeat; else Invokes.Remove(inv);
+				Invokes.Remove(inv);
 				if (inv.owner) Call(inv.owner, inv.method);
 			}
 		}
@@ -228,14 +228,12 @@ namespace UnityEngine
 		}
 
 		// ---- instantiate ----
-		public static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+		public static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			var srcGo = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var copy = CloneTree(srcGo, map);
 			copy.name = srcGo.name + "(Clone)";
-			var before = ActiveStates(copy);
-			if (parent != null) copy.transform.SetParent(parent, false);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			foreach (var pair in map)

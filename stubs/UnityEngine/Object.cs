@@ -38,8 +38,8 @@ namespace UnityEngine
 			go.keep = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, position, rotation); }
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -192,7 +192,7 @@ namespace UnityEngine
 
 		public static void print(object message) { Debug.Log(message); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 		public bool IsInvoking(string methodName) { return Engine.Invokes.Any(i => i.owner == this && i.method == methodName); }
