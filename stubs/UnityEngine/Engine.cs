@@ -80,19 +80,15 @@ namespace UnityEngine
 
 		public static void QueueStart(MonoBehaviour mb) { if (!mb.started && !pendingStart.Contains(mb)) pendingStart.Add(mb); }
 
+		// Components disabled or inactive now are queued again when they are enabled or activated.
 		static void RunStarts()
 		{
-			for (int guard = 0; pendingStart.Count > 0 && guard < 100; guard++)
+			while (pendingStart.Count > 0)
 			{
 				var list = pendingStart.ToList();
 				pendingStart.Clear();
 				foreach (var mb in list)
-				{
-					if (mb.started || !mb || !mb.isActiveAndEnabled) { if (mb && !mb.started) pendingStart.Add(mb); continue; }
-					mb.started = true;
-					Call(mb, "Start");
-				}
-				if (list.All(mb => !mb || !mb.started)) break;
+					if (mb && !mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
 			}
 		}
 
