@@ -180,8 +180,7 @@ namespace UnityEngine
 			while (!co.done)
 			{
 				var top = co.stack.Peek();
-				bool more;
-				more = top.MoveNext();
+				bool more = top.MoveNext();
 				if (co.done) return;
 				if (!more)
 				{
@@ -278,7 +277,6 @@ namespace UnityEngine
 				{
 					// Like Unity, delegates (event handlers) are not copied: the copy subscribes on its own.
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (f.IsInitOnly && f.FieldType.IsValueType) { f.SetValue(to, f.GetValue(from)); continue; }
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}
@@ -309,7 +307,6 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.unscaledDeltaTime = dt;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += dt;
 			Input.BeginFrame();
 			AsyncOperation.Advance();
 			RunStarts();
@@ -343,7 +340,7 @@ namespace UnityEngine
 			Coroutines.Clear();
 			pendingStart.Clear();
 			pendingDestroy.Clear();
-			Time.time = Time.unscaledTime = 0;
+			Time.time = 0;
 			Time.timeScale = 1;
 		}
 	}

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float deltaTime, time, unscaledDeltaTime, unscaledTime, timeScale = 1f;
+		public static float deltaTime, time, unscaledDeltaTime, timeScale = 1f;
 	}
 
 	public static class Debug
