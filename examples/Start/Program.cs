@@ -39,7 +39,7 @@ public static class Start
 		Host.Level("1_game", GameLevel);
 		string[] layers = { "L_PICK", "L_INTERACT", "L_FREEZE", "L_CLICK", "L_HEARTS", "L_HEARTS_MASK" };
 		for (int i = 0; i < layers.Length; i++) Host.Layers[8 + i] = layers[i];
-		Host.SortingLayers = new[] { "Default", "S_ACTIVE", "S_PICK", "S_DRAG" };
+		Host.SortingLayers = new[] { "Default", "S_ACTIVE", "S_PICK", "S_DRAG", "Dragging", "UI" };
 	}
 
 	static GameObject Child(GameObject parent, string name, bool active = true)

@@ -18,7 +18,6 @@ namespace Zalmera {
 		{
 			if (characterRef == null) {
 				print ("You need to set the character reference!");
-				enabled = false;
 				return;
 			}
 			if (characterRef.GetComponent<SpriteRenderer> () == null) {

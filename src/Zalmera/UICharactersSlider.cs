@@ -36,7 +36,7 @@ public class UICharactersSlider : MonoBehaviour {
 		if(RectTransformUtility.RectangleContainsScreenPoint(GetComponent<RectTransform>(), Input.mousePosition, Camera.main)) {
 			foreach(Transform child in transform) {
 				var ch = child.GetComponent<UICharacter>();
-				if (ch.characterRef == go) {
+				if (ch.characterRef.GetInstanceID() == go.GetInstanceID()) {
 					print(go.name);
 					go.SetActive (false);
 				}

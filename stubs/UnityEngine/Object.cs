@@ -16,6 +16,7 @@ namespace UnityEngine
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 		public override int GetHashCode() { return id; }
+		public int GetInstanceID() { return id; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 

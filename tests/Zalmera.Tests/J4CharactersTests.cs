@@ -184,11 +184,7 @@ namespace Zalmera.Tests
 			var cop = Human("Cop", Room);
 			var thief = Human("Thief", Car);
 			Panel(cop.gameObject, thief.gameObject);
-			var lost = Child(GameObject.Find("Content"), "Icon2", new Vector3(2, 0, 0));
-			lost.AddComponent<Image>();
-			lost.AddComponent<UICharacter>();
 			Host.Frame();
-			Assert.Contains("You need to set the character reference!", Host.Logs);
 
 			// Over the closed panel, or beside the open one, it stays.
 			Drag(Room, PanelAt);

@@ -149,6 +149,8 @@ namespace Zalmera.Tests
 			Tap(gate.transform.position);
 			Host.Run(1.6f);
 			Assert.True(Playing("Car Engine Trying to Start") && !Playing("Car Engine Start"));
+			Host.Run(4.5f);
+			Assert.True(!In(car.transform, "DriveOut") && On(gate.transform));
 		}
 
 		[Fact]

@@ -161,6 +161,7 @@ namespace Zalmera.Garage {
             if(tireHolderLeft.childCount < 1 ||
                tireHolderRight.childCount < 1 ||
                crickController.isUnderCar ) {
+                CancelInvoke("DriveOut");
                 BrokenEngineStart();
                 return;
             }
