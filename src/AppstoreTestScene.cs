@@ -13,7 +13,11 @@ public class AppstoreTestScene : MonoBehaviour {
 		if(  buttonName == "ViewApp" )
 		{
 			if(!Application.isEditor)
+#if UNITY_IOS
+				SingletonNativeAppStore<AppstoreHandler>.Instance.openAppInStore(m_appID_IOS);
+#else
 				SingletonNativeAppStore<AppstoreHandler>.Instance.openAppInStore(m_appID_Android);
+#endif
 			else
 				Debug.Log("AppstoreTestScene:: Cannot view app in Editor.");
 		}	

@@ -132,7 +132,9 @@ public class InterstitialController : MonoBehaviour
 		
 		if (www.error == null)
 		{
-			interstitialImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1);
+			// Read once: each read of www.texture makes a new texture.
+			Texture2D texture = www.texture;
+			interstitialImage = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1);
 			Interstitial.GetComponent<UnityEngine.UI.Button>().image.sprite = interstitialImage;
 			Interstitial.SetActive(true);
 			Fade.SetActive(true);				

@@ -4,6 +4,8 @@ using System.Linq;
 
 public class SA_IdFactory  {
 	private const string PP_ID_KEY = "SA_IdFactory_Key";
+	// One generator for every read, so two reads close together do not share a time-based seed.
+	private static readonly System.Random random = new System.Random();
 	
 	/// <summary>
 	/// A persistent counter: the first read returns 1, and each later read returns one more. The
@@ -26,7 +28,6 @@ public class SA_IdFactory  {
 	public static string RandomString {
 		get {
 			const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-			var random = new System.Random();
 			// Eight characters, each drawn from 26 letters and 10 digits.
 			string token = new string(Enumerable.Repeat(chars, 8).Select(s => s[random.Next(s.Length)]).ToArray());
 			return token;

@@ -22,8 +22,8 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 	public static T Instance {
 		get {
 
-			// OnDestroy also sets this flag, so once any instance of T is destroyed this returns
-			// null for the rest of the run.
+			// Only OnApplicationQuit sets this flag, so an instance destroyed while the app runs is
+			// looked up or made again below.
 			if (applicationIsQuitting) {
 				return null;
 			}  
@@ -65,7 +65,6 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 
 	protected virtual void OnDestroy() {
 		_instance = null;
-		applicationIsQuitting = true;
 	}
 
 	protected virtual void OnApplicationQuit() {

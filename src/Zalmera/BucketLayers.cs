@@ -29,9 +29,9 @@ namespace Zalmera {
         }
 
         void UpdateLayers() {
-            // Everything is ordered relative to the picked sprite: back = order, contents +1,
-            // bubbles +2 and +3, front +4.
-            int    order = pickController.spriteRenderer.sortingOrder;
+            // Everything is ordered below the picked sprite, which stays in front: back = order,
+            // contents +1, bubbles +2 and +3, front +4.
+            int    order = pickController.spriteRenderer.sortingOrder - 4;
             string layer = pickController.spriteRenderer.sortingLayerName;
 
             bucketBack.sortingLayerName = layer;
@@ -48,7 +48,7 @@ namespace Zalmera {
             bubblesTwo.sortingLayerName     = layer;
             bubblesTwo.sortingOrder         = order+3;
 
-            // This writes back to the source order, so the base goes up by 4 on every drag event.
+            // The picked sprite keeps its order, so repeated drag events do not raise the stack.
             pickController.spriteRenderer.sortingOrder = order+4;
         }
 

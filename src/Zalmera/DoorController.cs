@@ -57,6 +57,9 @@ namespace Zalmera {
             SoundManager.Instance.Play(SoundManager.SoundType.Effect, sound, 1, false, false, true);
             GetComponent<Animator>().Play("CloseDoor");
             isDoorOpened = false;
+            // As a tap that closes the door: the seat and the take-out no longer accept drops.
+            driverPlaceholder.enabled = false;
+            if(driverPlaceholder.transform.childCount > 0) takeOutCollider.enabled = false;
         }
 
         void CharactersColliders(bool state) {

@@ -62,9 +62,9 @@ namespace Zalmera
             // keep it on the 2D plane.
             Vector3 pos = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x - offsetPivotPoint, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, 0);
             transform.position = pos;
-            // Each call covers 10% of the remaining angle toward dragRotation instead of snapping
-            // to it.
-            transform.eulerAngles = Vector3.Lerp(transform.eulerAngles, new Vector3(0, 0, dragRotation), 0.1f);
+            // Each call covers 10% of the remaining angle toward dragRotation, the short way round,
+            // instead of snapping to it.
+            transform.eulerAngles = new Vector3(0, 0, Mathf.LerpAngle(transform.eulerAngles.z, dragRotation, 0.1f));
             // Forces unit scale while dragging, whatever scale a holder gave the prop.
             transform.localScale = Vector3.one;
         }
@@ -85,7 +85,7 @@ namespace Zalmera
                 // exactly 1, which ends the tween.
                 cTime = Mathf.Clamp(cTime + 0.1f, 0, 1);
                 transform.localPosition = Vector3.Lerp(cPos, initPos, cTime);
-                transform.localEulerAngles = Vector3.Lerp(cRot, initRot, cTime);
+                transform.localEulerAngles = new Vector3(0, 0, Mathf.LerpAngle(cRot.z, initRot.z, cTime));
                 if (cTime == 1)
                     needInitialization = false;
             }
@@ -153,8 +153,9 @@ namespace Zalmera
         void OnTriggerEnter2D(Collider2D coll)
         {
             // A trigger captures the prop only after release. Passing over triggers while dragging
-            // changes nothing. The trigger's object must have a SpriteRenderer.
-            if (!isDragging)
+            // or easing back to its place changes nothing. The trigger's object must have a
+            // SpriteRenderer.
+            if (!isDragging && !needInitialization)
             {
                 transform.parent = coll.transform;
                 HideHiddenColliders(false);

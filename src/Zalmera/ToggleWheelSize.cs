@@ -65,6 +65,7 @@ namespace Zalmera {
 
         void OnDestroy()
         {
+            pickController.TriggerMouseDown -= MouseDown;
             pickController.TriggerAction -= HandleAction;
             pickController.TriggerMouseDown -= HandlePick;
         }

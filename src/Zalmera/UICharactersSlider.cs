@@ -62,6 +62,8 @@ public class UICharactersSlider : MonoBehaviour {
 	/// When this makes the menu visible, it schedules the toggle back after menuSlideBackTime.
 	/// </summary>
 	void MenuVisibility() {
+		// A pending slide-back is dropped, so a manual close is not undone by it.
+		CancelInvoke ("MenuVisibility");
 		isVisible = !isVisible;
 		if(isVisible) {
 			Invoke ("MenuVisibility", menuSlideBackTime);

@@ -14,7 +14,7 @@ namespace Zalmera
         PickController pickController;
 
         SpriteRenderer[] childs;
-		System.Collections.Generic.List<SpriteRenderer> childsOfGameobject;
+		System.Collections.Generic.List<SpriteRenderer> childsOfGameobject = new System.Collections.Generic.List<SpriteRenderer>();
 
 		void Start () 
 		{
@@ -52,8 +52,8 @@ namespace Zalmera
 
 	   void SetChildsLayer () 
 	   {
-		   // MouseUp empties the list, so a drag or release arriving without a press sees zero
-		   // children and returns here.
+		   // The list starts empty and MouseUp empties it, so a drag or release arriving without a
+		   // press sees zero children and returns here.
 		   if(childsOfGameobject.Count < 1) return;
 		   foreach (SpriteRenderer child in childsOfGameobject)
            {

@@ -36,6 +36,11 @@ namespace Zalmera.Tests
 			Host.Frame();
 			Assert.Equal(Screen.width, shot.width);
 			Assert.Equal(Screen.height, shot.height);
+
+			// Destroyed while the game runs, it is made again.
+			UnityEngine.Object.Destroy(maker.gameObject);
+			Host.Frame();
+			Assert.True(SA_ScreenShotMaker.Instance != null);
 		}
 
 		[Fact]

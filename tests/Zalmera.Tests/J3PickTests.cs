@@ -170,15 +170,23 @@ namespace Zalmera.Tests
 			var wheel = Area(new Vector2(1, -1.6f), false);
 			var rack = Area(new Vector2(6, -2), true);
 			rack.gameObject.AddComponent<TireHolder>().scale = 0.8f;
+			var shelf = Box("Shelf", "Default", new Vector2(4, 3), 1);
+			Sprite(shelf);
+			tire.transform.eulerAngles = new Vector3(0, 0, 355);
 			Host.Frame();
 
+			// Tilted a little back, the tyre turns upright the short way while dragged.
 			Press(new Vector2(1, -1));
 			Move(new Vector2(3, 2));
+			Assert.InRange(tire.transform.eulerAngles.z, 355, 360);
 			Host.Contact("OnTriggerEnter2D", tireCollider, wheel);
 			Assert.Null(tire.transform.parent);
 			Release();
 			Assert.False(Kinematic(tire.transform));
 			Host.Contact("OnTriggerEnter2D", tireCollider, wheel);
+			// A trigger passed while it eases back does not take it.
+			Host.Frame();
+			Host.Contact("OnTriggerEnter2D", tireCollider, shelf.GetComponent<Collider2D>());
 			Host.Run(0.2f);
 			Assert.Same(car.transform, tire.transform.parent);
 			Near(new Vector3(1, -1, 0), tire.transform.position);

@@ -176,6 +176,14 @@ namespace Zalmera.Tests
 			Host.Run(4.5f);
 			Assert.True(panel.isShowing);
 			Assert.False(CrossPromo.activeSelf);
+
+			// The family list closed by hand within its 3 s stays closed.
+			var slider = panel.GetComponentInChildren<UICharactersSlider>();
+			UIEventManager.Instance.TriggerButtonClick(ButtonType.Family);
+			Host.Run(1);
+			UIEventManager.Instance.TriggerButtonClick(ButtonType.Family);
+			Host.Run(3);
+			Assert.False(slider.isVisible);
 		}
 
 		[Fact]

@@ -125,7 +125,7 @@ namespace Zalmera.Tests
 		public void OneDrawerOpensAtATimeAndTakesAPaperScaledToFit()
 		{
 			Office();
-			var paper = Item(300, 3, "Cabinet");
+			var paper = Item(400, 3, "Cabinet");
 			var desk = paper.AddComponent<DeskPaper>();
 			desk.cabinet = cabinet;
 			desk.paper = Add<SpriteRenderer>("Overlay", 3, 0);
@@ -151,7 +151,7 @@ namespace Zalmera.Tests
 		public void TheDeskGivesFourFoldersThenShowsItsHeart()
 		{
 			Office();
-			var go = Item(300, 3, "Cabinet");
+			var go = Item(400, 3, "Cabinet");
 			var folder = go.AddComponent<BackFolder>();
 			folder.folders = Obj("Stack", 3, 0);
 			folder.hiddenHeart = Obj("hiddenHeart", 3, 1, null, false);
@@ -206,9 +206,12 @@ namespace Zalmera.Tests
 				Assert.Equal((i + 1, i < 4, i == 4), (slots.Count(s => s.activeSelf), bill.fullBag.activeSelf, bill.emptyBag.activeSelf));
 			}
 
-			Click(6, -2);
+			Click(6.4f, -2.4f);
 			Assert.Equal((4, 4), (slots.Count(s => s.activeSelf), DataManager.Instance.SafeRightPile));
 			Assert.True(Object.FindObjectsOfType<MoneyBill>().Single().GetComponent<SpriteRenderer>().enabled);
+			// A bill taken from the safe goes back in without counting as one more out of the bag.
+			Drag(6.8f, -2.8f, 6.2f, 0);
+			Assert.Equal((5, 5, 0), (slots.Count(s => s.activeSelf), DataManager.Instance.RightBagMoney, Object.FindObjectsOfType<MoneyBill>().Length));
 		}
 
 		[Fact]

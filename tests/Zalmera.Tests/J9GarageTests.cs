@@ -113,7 +113,7 @@ namespace Zalmera.Tests
 			Host.Run(1.4f);
 			Assert.False(Playing("Car Engine Start"));
 			Host.Run(0.2f);
-			Assert.True(Playing("Car Engine Start") && !door.isDoorOpened);
+			Assert.True(Playing("Car Engine Start") && !door.isDoorOpened && !On(seat));
 			Host.Run(4.5f);
 			Assert.True(In(car.transform, "DriveOut") && Playing("Siren 0 Loop") && !On(gate.transform));
 			car.SendMessage("BackgroundLayer", "Default");
@@ -182,6 +182,19 @@ namespace Zalmera.Tests
 		}
 
 		[Fact]
+		public void TheJackShowsItsHeartAtFullLiftOnTheLeftSideToo()
+		{
+			Garage();
+			Obj("Crick Position Left", car.transform, 46, -3, 9, "CrickTarget");
+			Drag(crick, new Vector2(46, -3));
+			Press(crick.handle.transform.position);
+			Pump(7);
+			Press(Vector2.zero, false);
+			Assert.Equal(357, car.transform.eulerAngles.z, 3);
+			Assert.True(crick.canReplaceLeftWheel && crick.heart.activeSelf);
+		}
+
+		[Fact]
 		public void DoorWindowSeatAndBucketsAnswerTaps()
 		{
 			Garage();
@@ -192,6 +205,9 @@ namespace Zalmera.Tests
 			var officer = Pick("Officer", garage, 45, 1, "DriverSeat").AddComponent<AttachToTarget>();
 			officer.gameObject.AddComponent<CharactersInsideCar>();
 			var bucket = Pick("Bucket", garage, 43, -4, "").AddComponent<Bucket>();
+			var layers = bucket.gameObject.AddComponent<BucketLayers>();
+			SpriteRenderer Part() { var part = new GameObject("Part").AddComponent<SpriteRenderer>(); part.transform.SetParent(bucket.transform); return part; }
+			layers.bucketBack = Part(); layers.bubblesOne = Part(); layers.bubblesTwo = Part(); layers.bucketArea = Part().transform;
 			var sponge = Pick("Sponge", garage, 45, -4, "Bucket").AddComponent<Sponge>();
 			var squeegee = Pick("Squeegee", garage, 53, 3, "Squegee").AddComponent<Squeegee>();
 			var squeegeeBucket = Obj("Squeegee Bucket", garage, 55, -4).AddComponent<SqueegeeBucket>();
@@ -203,6 +219,14 @@ namespace Zalmera.Tests
 			Assert.True(On(officer));
 			Drag(officer, new Vector2(44, 1));
 			Assert.Equal(0, seat.childCount);
+
+			// Held still, the bucket's parts keep their draw order frame after frame.
+			Press(bucket.transform.position);
+			Press(bucket.transform.position);
+			int back = layers.bucketBack.sortingOrder;
+			Press(bucket.transform.position);
+			Press(bucket.transform.position, false);
+			Assert.Equal((back, back + 4), (layers.bucketBack.sortingOrder, bucket.GetComponent<SpriteRenderer>().sortingOrder));
 
 			Tap(sponge.transform.position);
 			Tap(squeegee.transform.position);

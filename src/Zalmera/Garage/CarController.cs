@@ -30,6 +30,7 @@ namespace Zalmera.Garage {
         AudioController       carSyren;
 
         AnimController  gateAnimController;
+        PickController  crickPickController;
         BoxCollider2D   gateBoxCollider2D;
         Animator        carAnimator;
 
@@ -43,7 +44,8 @@ namespace Zalmera.Garage {
             gateBoxCollider2D   = toggleGate.GetComponent<BoxCollider2D>();
             gateAnimController.TriggerMouseUp       += OnGateMouseUp;
             EventManager.Instance.OnChangeScene     += HandleSceneChange;
-            crickController.GetComponent<PickController>().TriggerAction += CrickTargetAction;
+            crickPickController = crickController.GetComponent<PickController>();
+            crickPickController.TriggerAction += CrickTargetAction;
 
             engineStartSound = SoundManager.Instance.Init(SoundManager.SoundType.Effect, "Car Engine Start", 0.7f, false, transform);
             engineLoopSound  = SoundManager.Instance.Init(SoundManager.SoundType.Effect, "Car Engine Loop", 0.7f, true, transform);
@@ -211,6 +213,7 @@ namespace Zalmera.Garage {
         void OnDestroy() {
             gateAnimController.TriggerMouseUp       -= OnGateMouseUp;
             EventManager.Instance.OnChangeScene     -= HandleSceneChange;
+            crickPickController.TriggerAction       -= CrickTargetAction;
         }
     }
 }

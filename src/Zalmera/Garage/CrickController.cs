@@ -133,9 +133,9 @@ namespace Zalmera.Garage {
                                     canReplaceRightWheel = rotation == 3;
                                 }
                                 // The heart appears once per jack, the first time the car reaches
-                                // a whole 3 degrees.
+                                // a whole 3 degrees either way.
                                 if (!consumedHeart) {
-                                    if ((int) car.transform.localRotation.eulerAngles.z == 3) {
+                                    if ((int) Mathf.Abs(Mathf.DeltaAngle(0, car.transform.localRotation.eulerAngles.z)) == 3) {
                                         consumedHeart = true;
                                         heart.SetActive(true);
                                     }

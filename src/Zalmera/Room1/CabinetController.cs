@@ -57,13 +57,13 @@ namespace Zalmera.Room1
 			obj.GetComponent<BoxCollider2D>().size = new Vector2(2, 0.8f);
 
 			float newWidth = tempCabinetDrawer.mask.sprite.rect.width;
-			// The excess width in pixels over the mask. For example, a 300 px sprite in a 200 px
-			// mask gives 100, so the scale is 1 - 100/200 = 0.5.
+			// The excess width in pixels over the mask. For example, a 400 px sprite in a 200 px
+			// mask gives 200, so the scale is 1 - 200/400 = 0.5.
 			float objWidth = lSR.sprite.rect.width - newWidth;
 
 			if(objWidth > 0f)
 			{
-				float newScale = 1 - (objWidth / newWidth); 
+				float newScale = 1 - (objWidth / lSR.sprite.rect.width); 
 				obj.localScale = Vector3.one * newScale;
 			}
 

@@ -59,6 +59,8 @@ namespace Zalmera.Room1
             billClone.GetComponent<MoneyBill>().cashStack = placesInSafe;
             billClone.GetComponent<MoneyBill>().fullBag = fullBag;
             billClone.GetComponent<MoneyBill>().emptyBag = emptybag;
+            // Taken from the safe, not the bag, so picking it up draws nothing from the bag.
+            billClone.GetComponent<MoneyBill>().isClone = true;
 
             billClone.transform.parent = null;
             billClone.GetComponent<SpriteRenderer>().enabled = true;
