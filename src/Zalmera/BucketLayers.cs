@@ -29,8 +29,9 @@ namespace Zalmera {
         }
 
         void UpdateLayers() {
-            // Everything is ordered below the picked sprite, which stays in front: back = order,
-            // contents +1, bubbles +2 and +3, front +4.
+            // Everything is ordered below the picked sprite, which keeps its order in front: back =
+            // order, contents +1, bubbles +2 and +3, front +4. So repeated drag events do not raise
+            // the stack.
             int    order = pickController.spriteRenderer.sortingOrder - 4;
             string layer = pickController.spriteRenderer.sortingLayerName;
 
@@ -47,9 +48,6 @@ namespace Zalmera {
 
             bubblesTwo.sortingLayerName     = layer;
             bubblesTwo.sortingOrder         = order+3;
-
-            // The picked sprite keeps its order, so repeated drag events do not raise the stack.
-            pickController.spriteRenderer.sortingOrder = order+4;
         }
 
         void OnDestroy() {
