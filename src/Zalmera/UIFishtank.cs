@@ -26,7 +26,7 @@ namespace Zalmera
 
         void Start() {
             List<Fish> list = new List<Fish>();
-            string     save = PlayerPrefs.GetString("TANK_FISHES");
+            string     save = PlayerPrefs.GetString(FishTableController.TANK_KEY);
             print("### GET SAVE: "+save);
             // An empty or missing save means no fish are restored; the list stays empty.
             if(string.IsNullOrEmpty(save) == false) {
@@ -38,7 +38,7 @@ namespace Zalmera
             // The list is reused for the table save, so it is cleared first to keep tank fish out
             // of the table pass.
             list.Clear();
-            save = PlayerPrefs.GetString("TABLE_FISHES");
+            save = PlayerPrefs.GetString(FishTableController.TABLE_KEY);
             if(string.IsNullOrEmpty(save) == false) {
                 list = Utilities.DeserializeObject< List<Fish> >(save);
                 foreach(Fish fish in list) {
@@ -186,7 +186,7 @@ namespace Zalmera
             // is never called for them.
             pick.rigidbody2D.isKinematic = true;
             // Each slot is 2 world units apart, so order 3 sits 6 units right of origin.
-            obj.transform.position = fishController.origin.position+ new  Vector3(2*order, 0,0);
+            obj.transform.position = fishController.origin.position+ new  Vector3(FishTableController.FISH_OFFSET*order, 0,0);
         }
 
         public void ReturnToPreviousScene() {

@@ -24,8 +24,6 @@ namespace Zalmera.Merged
 
         private AttachToTarget attachToTarget;
 
-        static System.Collections.Generic.Dictionary<string, int> bx;
-
         // Use this for initialization
         void Start()
         {
@@ -34,13 +32,13 @@ namespace Zalmera.Merged
             attachToTarget = GetComponent<AttachToTarget>();
 
             // add defaults to targetTags
-            pickController.targetTag += string.IsNullOrEmpty(pickController.targetTag) ? pickTags : ",DriverSeat,OfficeChair,PrisonCell,ThiefPicture,HeliSeat,BehindPanel,NextScene,DriverSeatFront";
+            pickController.targetTag += string.IsNullOrEmpty(pickController.targetTag) ? pickTags : "," + pickTags;
 
             // add defaults to hatargetTags
-            humanAlternative.targetTag += string.IsNullOrEmpty(humanAlternative.targetTag) ? haTags : ",DriverSeat,OfficeChair,HeliSeat,DriverSeatFront";
+            humanAlternative.targetTag += string.IsNullOrEmpty(humanAlternative.targetTag) ? haTags : "," + haTags;
 
             // add defaults to ignoresnap
-            attachToTarget.ignoreSnap += string.IsNullOrEmpty(attachToTarget.ignoreSnap) ? ingoreSnap : ",BehindPanel,NextScene";
+            attachToTarget.ignoreSnap += string.IsNullOrEmpty(attachToTarget.ignoreSnap) ? ingoreSnap : "," + ingoreSnap;
 
         }
 
