@@ -30,7 +30,7 @@ public class HeartsTiming : MonoBehaviour
 
     public void LoadHeart()
     {
-        GameObject go = (GameObject)Instantiate(heart);
+        GameObject go = Instantiate(heart);
         go.SetActive(true);
         go.transform.position = heart.transform.position;
         go.transform.parent = heart.transform.parent;

@@ -30,7 +30,7 @@ public class WWWTextureLoader : MonoBehaviour {
 			OnLoad(www.texture);
 		} else {
 			// A failure reports null, so handlers must accept a null texture.
-			OnLoad((Texture2D) null);
+			OnLoad(null);
 		}
 	}
 

@@ -157,7 +157,7 @@ namespace Zalmera
         }
 
         private void InstantiateFishTank(int indexSprite) {
-            GameObject     obj   = Instantiate(fishPrefab) as GameObject;
+            GameObject     obj   = Instantiate(fishPrefab);
             PickController pick  = obj.GetComponent<PickController>();
             FishBehaviour  fishB = obj.GetComponent<FishBehaviour>();
             // One index is used for both the animation and the saved id, so a fish restored from a
@@ -171,7 +171,7 @@ namespace Zalmera
             fishB.StartSwin();
         }
         private void InstantiateFishTable(int indexSprite, int order) {
-            GameObject     obj   = Instantiate(fishPrefab) as GameObject;
+            GameObject     obj   = Instantiate(fishPrefab);
             PickController pick  = obj.GetComponent<PickController>();
             FishBehaviour  fishB = obj.GetComponent<FishBehaviour>();
             fishB.animationID = indexSprite;

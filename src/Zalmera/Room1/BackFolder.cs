@@ -77,7 +77,7 @@ namespace Zalmera.Room1
 			// and the folders stack is hidden.
 			if(DataManager.Instance.BackDeskFolders < 4)
 			{
-				GameObject folderClone = Instantiate(gameObject, defaultPosition, Quaternion.identity) as GameObject;
+				GameObject folderClone = Instantiate(gameObject, defaultPosition, Quaternion.identity);
 
 				if(folderClone)
 				{	

@@ -37,7 +37,7 @@ namespace Zalmera.Room1
             {
                 // A hidden copy is left at the start position so the bag can be drawn from again;
                 // no copy is made once four bills have left the bag.
-                var clone = Instantiate(this.gameObject, defaultPosition, Quaternion.identity) as GameObject;
+                var clone = Instantiate(this.gameObject, defaultPosition, Quaternion.identity);
                 clone.transform.parent = GetComponent<Controller.PickController>().defaultParent;
                 clone.GetComponent<SpriteRenderer>().enabled = false;
             }

@@ -53,7 +53,7 @@ namespace Zalmera.Room1
         void GeneratePrefab()
         {
             spawnPosition = new Vector3(Controller.InputManager.Instance.GetMousePosition.x, Controller.InputManager.Instance.GetMousePosition.y, 0);
-            var billClone = (GameObject)Instantiate(moneyBill, spawnPosition, Quaternion.identity);
+            var billClone = Instantiate(moneyBill, spawnPosition, Quaternion.identity);
             // The spawned bill is wired to the same safe slots and bags, so dropping it back into
             // the safe reuses this pile.
             billClone.GetComponent<MoneyBill>().cashStack = placesInSafe;

@@ -20,7 +20,7 @@ namespace Zalmera.Room2
         }
         public void GeneratePickImage()
         {
-            var prefab = Instantiate(picturePrefab, picture.transform.position, Quaternion.identity) as GameObject;
+            var prefab = Instantiate(picturePrefab, picture.transform.position, Quaternion.identity);
             prefab.GetComponent<Controller.PickController>().hasGeneralPickupSound = false;
             prefab.GetComponent<SpriteRenderer>().sprite = sprites[ScreenshotID(characterName)];
             prefab.transform.SetParent(this.transform);

@@ -67,7 +67,7 @@ namespace Zalmera.Room2
             if (isClone)
                 return;
 
-            var clone = Instantiate(this.gameObject, defaultPosition, Quaternion.identity) as GameObject;
+            var clone = Instantiate(this.gameObject, defaultPosition, Quaternion.identity);
             if (clone)
             {
                 clone.transform.SetParent(waterMachine);
