@@ -139,13 +139,6 @@ public class InterstitialController : MonoBehaviour
 			Interstitial.SetActive(true);
 			Fade.SetActive(true);				
 			iTween.ScaleFrom(Interstitial, iTween.Hash("scale", new Vector3(0.4f, 0.5f, 1f), "ignoretimescale", true, "time", 0.5f, "easetype", "spring", "onStart", "resetScaleInterstitial"));
-			
-			string icon = "icon";
-			
-			if(currentCrossMarketing.IsBanner)
-			{
-				icon = "banner";
-			}
 		}
 		else
 		{    

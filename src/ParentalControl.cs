@@ -89,12 +89,6 @@ public class ParentalControl : MonoBehaviour
 
     void CorrectAnswer()
     {
-        string icon = "icon";
-        
-        if(ParentalControl.Instance.current.IsBanner)
-        {
-            icon = "banner";
-        }        
 		// The store link opens only after a correct answer, and the panel closes afterwards.
 		current.OpenStoreLink();          
         HideParentalControl();
@@ -138,13 +132,6 @@ public class ParentalControl : MonoBehaviour
         // Hidden after GenerateQuestion so every fresh show starts without the retry message.
         ParentalControl.Instance.TryAgain.gameObject.SetActive(false);
         ParentalControl.Instance.Fade.SetActive(true);
-
-        string icon = "icon";
-        
-        if(ParentalControl.Instance.current.IsBanner)
-        {
-            icon = "banner";
-        }
     }
 
     public void HideParentalControl()

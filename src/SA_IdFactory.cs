@@ -29,8 +29,7 @@ public class SA_IdFactory  {
 		get {
 			const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 			// Eight characters, each drawn from 26 letters and 10 digits.
-			string token = new string(Enumerable.Repeat(chars, 8).Select(s => s[random.Next(s.Length)]).ToArray());
-			return token;
+			return new string(Enumerable.Repeat(chars, 8).Select(s => s[random.Next(s.Length)]).ToArray());
 		}
 	}
 }

@@ -196,14 +196,13 @@ namespace Zalmera.Controller
 			float halfWidth  = spriteRenderer.bounds.size.x/2;
 			float halfHeight = spriteRenderer.bounds.size.y/2; 
 
-			Vector3 ClampedPos = new Vector3((Mathf.Clamp (moveX, 
+			return new Vector3((Mathf.Clamp (moveX, 
 			                                              Cam2D.Instance.MiddleLeft.x+halfWidth, 
 			                                              Cam2D.Instance.MiddleRight.x-halfWidth)), 
 			                                Mathf.Clamp (moveY, 
 			                                             Cam2D.Instance.BottomCenter.y+halfHeight, 
 			                                             Cam2D.Instance.TopCenter.y-halfHeight), 
 			                                 0.0f);
-			return ClampedPos;
 		}
 		
 		void SetSpritesSortingOrders ()

@@ -17,7 +17,6 @@ namespace Zalmera.Garage {
 			// Disables this collider and enables every box collider under the seat, so the seated
 			// character can be picked again.
 			GetComponent<BoxCollider2D>().enabled = false;
-			Transform child = seatPlaceHolder.GetChild(0).transform;
 
 
 			foreach(BoxCollider2D childCollider in Utilities.GetChildsComponents<BoxCollider2D>(seatPlaceHolder)){

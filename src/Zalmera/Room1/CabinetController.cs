@@ -40,7 +40,6 @@ namespace Zalmera.Room1
 		{
 			CabinetDrawer tempCabinetDrawer = drawers[lastOpenedDrawer].GetComponent<CabinetDrawer>();
 
-			int n = tempCabinetDrawer.mask.sortingOrder;
 			int layer = tempCabinetDrawer.mask.sortingLayerID;
 			obj.GetComponent<Rigidbody2D>().isKinematic = true;
 
