@@ -67,13 +67,13 @@ public class OpenCrossMarketing : MonoBehaviour, IPointerClickHandler {
     }
 
     /// <summary>
-    /// Any pause or resume marks the app as left, which OpenFacebook reads as the scheme having
+    /// Any pause or resume marks the app as left, which OpenUrlScheme reads as the scheme having
     /// opened.
     /// </summary>
     void OnApplicationPause(bool Pause) {
         mIsAppLeft = true;
         if(Pause) {
-            StopCoroutine("OpenFacebook");
+            StopCoroutine("OpenUrlScheme");
         }
     }
 
@@ -81,7 +81,7 @@ public class OpenCrossMarketing : MonoBehaviour, IPointerClickHandler {
     /// Waits a second after opening the scheme; if the app was not left meanwhile, it falls back to
     /// an offline alert, a parental gate on low-end devices, or else the advert.
     /// </summary>
-    IEnumerator OpenFacebook() {
+    IEnumerator OpenUrlScheme() {
         Application.OpenURL(GameID.url_scheme + "://");
         yield return new WaitForSeconds(1);
         if (mIsAppLeft) {
@@ -126,8 +126,8 @@ public class OpenCrossMarketing : MonoBehaviour, IPointerClickHandler {
         var pm = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
         var installed_packages = pm.Call<AndroidJavaObject>("getInstalledPackages", 0);
-        int y = installed_packages.Call<int>("size");
-        for (int i = 0; i < y; i++) {
+        int packageCount = installed_packages.Call<int>("size");
+        for (int i = 0; i < packageCount; i++) {
             AndroidJavaObject app = installed_packages.Call<AndroidJavaObject>("get", i);
             String package_name = app.Get<String>("packageName");
             // Substring match: the first installed package whose name contains the bundle is

@@ -28,7 +28,7 @@ namespace Zalmera
 
 		PickController pickController;
 		bool isGoingRight;
-		Bounds b;
+		Bounds tankBounds;
 
 		float speed;
 	
@@ -52,7 +52,7 @@ namespace Zalmera
 
 			// Bounds are read once, so moving or resizing the tank later leaves fish inside the
 			// old area.
-			b = transform.parent.GetComponent<BoxCollider2D>().bounds;
+			tankBounds = transform.parent.GetComponent<BoxCollider2D>().bounds;
 
 			// Runs the release logic once so a fish spawned outside the tank is moved inside.
 			HandleMouseRelease();
@@ -94,11 +94,11 @@ namespace Zalmera
 			// Table fish keep the position the table gave them.
 			if(onTable) return;
 			pickController.rigidbody2D.isKinematic = true;
-			if(b.Contains(transform.position) == false)
+			if(tankBounds.Contains(transform.position) == false)
 			{
 				// A fish released outside the tank jumps to a random point inside it, keeping its
 				// depth.
-				transform.position = new Vector3(Random.Range(b.min.x, b.max.x), Random.Range(b.min.y, b.max.y), transform.position.z);
+				transform.position = new Vector3(Random.Range(tankBounds.min.x, tankBounds.max.x), Random.Range(tankBounds.min.y, tankBounds.max.y), transform.position.z);
 			}
 			isFree = true;
 		}
@@ -111,7 +111,7 @@ namespace Zalmera
 				{
 					// The clamp range is cut to whole numbers, so a tank spanning x from -3.7 to
 					// 3.7 swims only between -3 and 3.
-					float nextX = Mathf.Clamp(transform.position.x + (isGoingRight ? speed : -speed) * Time.deltaTime, (int)b.min.x, (int)b.max.x);
+					float nextX = Mathf.Clamp(transform.position.x + (isGoingRight ? speed : -speed) * Time.deltaTime, (int)tankBounds.min.x, (int)tankBounds.max.x);
 					transform.position = new Vector3(nextX, transform.position.y, transform.position.z);
 
 					// Negative x scale mirrors the sprite so the fish faces the way it swims;
@@ -122,7 +122,7 @@ namespace Zalmera
 
 					// Exact equality works because Clamp returns the bound itself; touching either
 					// edge reverses direction.
-					if(transform.position.x == (int)b.min.x || transform.position.x == (int)b.max.x)
+					if(transform.position.x == (int)tankBounds.min.x || transform.position.x == (int)tankBounds.max.x)
 					{
 						isGoingRight = !isGoingRight;
 					}

@@ -11,14 +11,14 @@ namespace Zalmera
         void Start()
         {
             ac = GetComponent<AnimController>();
-            ac.OnToggleAction += PlayShadesSound;
+            ac.OnToggleAction += PlayLadderSound;
         }
 
         /// <summary>
         /// On each AnimController toggle, closed plays the coming-down sound and open plays the
         /// going-up sound.
         /// </summary>
-        void PlayShadesSound(bool closed)
+        void PlayLadderSound(bool closed)
         {
             string sound = closed ? "Ladder Comes Down" : "Ladder Goes Up";
             SoundManager.Instance.Play(SoundManager.SoundType.Effect, sound, 1f, false);
@@ -26,7 +26,7 @@ namespace Zalmera
 
         void OnDestroy()
         {
-            ac.OnToggleAction -= PlayShadesSound;
+            ac.OnToggleAction -= PlayLadderSound;
         }
     }
 
