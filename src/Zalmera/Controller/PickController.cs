@@ -197,12 +197,12 @@ namespace Zalmera.Controller
 			float halfHeight = spriteRenderer.bounds.size.y/2; 
 
 			return new Vector3((Mathf.Clamp (moveX, 
-			                                              Cam2D.Instance.MiddleLeft.x+halfWidth, 
-			                                              Cam2D.Instance.MiddleRight.x-halfWidth)), 
-			                                Mathf.Clamp (moveY, 
-			                                             Cam2D.Instance.BottomCenter.y+halfHeight, 
-			                                             Cam2D.Instance.TopCenter.y-halfHeight), 
-			                                 0.0f);
+			                                Cam2D.Instance.MiddleLeft.x+halfWidth, 
+			                                Cam2D.Instance.MiddleRight.x-halfWidth)), 
+			                  Mathf.Clamp (moveY, 
+			                               Cam2D.Instance.BottomCenter.y+halfHeight, 
+			                               Cam2D.Instance.TopCenter.y-halfHeight), 
+			                   0.0f);
 		}
 		
 		void SetSpritesSortingOrders ()
